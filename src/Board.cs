@@ -56,6 +56,7 @@ public class Board : MonoBehaviour {
 	}
 
 	public void InitBoard(float expectedBoardHeight, TileData[,] initMatrix) {
+		gameMode = GameController.gameMode;
 		listLineVerFlag = new GameObject[matrixWidth];
 		listLineHozFlag = new GameObject[matrixHeight];
 

@@ -1,0 +1,6 @@
+// A saved tile.
+public class TileData {
+	public int shapeColorName;
+	public int dotCount;
+	public int bombCount;
+}
