@@ -404,22 +404,36 @@ public class Board : MonoBehaviour {
 		if (this.gameMode == GameController.GameMode.Bomb) {
 			bombGenerateCount++;
 			// In Bomb mode, every fifth placement marks a random filled tile that has no bomb yet.
-			// The search inside RandomOneFilledTile never ends if no such tile exists.
+			// Where there is no such tile, none is marked that time.
 			if (bombGenerateCount == 5) {
 				bombGenerateCount = 0;
 				GameObject tile = RandomOneFilledTile ();
-				Tile tileScript = (Tile)tile.GetComponent<Tile> ();
-				tileScript.SetHaveBomb ();
+				if (tile != null) {
+					Tile tileScript = (Tile)tile.GetComponent<Tile> ();
+					tileScript.SetHaveBomb ();
+				}
 			}
 		}
 			
 		return point;
 	}
 
+	/// <summary>
+	/// Returns null where no filled tile is without a bomb.
+	/// </summary>
 	public GameObject RandomOneFilledTile() {
 		int randomX = 0;
 		int randomY = 0;
 		GameObject go = null;
+		bool haveTileWithoutBomb = false;
+		foreach (GameObject tile in matrixFill) {
+			if (tile && !tile.GetComponent<Tile> ().isHaveBomb) {
+				haveTileWithoutBomb = true;
+			}
+		}
+		if (!haveTileWithoutBomb) {
+			return null;
+		}
 		do {
 			randomX = UnityEngine.Random.Range (0, matrixFill.GetLength (0));
 			randomY = UnityEngine.Random.Range (0, matrixFill.GetLength (1));
@@ -571,9 +585,12 @@ public class Board : MonoBehaviour {
 					haveBomb = true;
 				}
 
-				totalBombCounter += tileScript.bombCount;
+				// A cell shared with a cleared row was counted there, and marked removed.
+				if (!tileScript.isRemoved) {
+					totalBombCounter += tileScript.bombCount;
 
-				totalNumberDot += tileScript.myNumDots + 1;
+					totalNumberDot += tileScript.myNumDots + 1;
+				}
 
 				if (!VersionConfig.WOOD_FALL) {
 					RunRemoveTileEffect(i, colY, WaitDelayOrder + 1);
@@ -592,8 +609,7 @@ public class Board : MonoBehaviour {
 		}
 
 		// Tiles in completed rows are nulled only after the column pass. This keeps cells shared
-		// by a row and a column readable while the columns are processed. The shared cell is still
-		// counted twice in totalNumberDot and totalBombCounter.
+		// by a row and a column readable while the columns are processed.
 		foreach (int rowX in rows) {
 			for (int j = 0; j < matrixFill.GetLength(1); j++) {
 				matrixFill [rowX, j] = null;
