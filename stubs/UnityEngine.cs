@@ -374,11 +374,12 @@ namespace UnityEngine {
 		static Dictionary<string, Object> assets = new Dictionary<string, Object> ();
 
 		public static T Load<T> (string path) where T : Object, new() {
+			string key = typeof (T).Name + ":" + path;
 			Object asset;
-			if (!assets.TryGetValue (typeof (T).Name + ":" + path, out asset)) {
+			if (!assets.TryGetValue (key, out asset)) {
 				asset = new T ();
 				asset.name = path;
-				assets [typeof (T).Name + ":" + path] = asset;
+				assets [key] = asset;
 			}
 			return (T)asset;
 		}
