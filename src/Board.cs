@@ -223,8 +223,7 @@ public class Board : MonoBehaviour {
 	/// </summary>
 	public bool CheckTileIsEmpty(int i, int j) {
 		if (i >= 0 && i < matrixFill.GetLength(0) && j >= 0 && j < matrixFill.GetLength (1)) {
-			GameObject go = matrixFill [i, j];
-			return go == null;
+			return matrixFill [i, j] == null;
 		}
 
 		return false;
@@ -330,14 +329,14 @@ public class Board : MonoBehaviour {
 		if (block == null) {
 			return false;
 		}
-		return CheckBlockCanFillInBoardWithIndex (block, (Vector2)block.GetComponent<Block>().topLeftIndex);
+		return CheckBlockCanFillInBoardWithIndex (block, block.GetComponent<Block>().topLeftIndex);
 	}
 
 	public bool CheckBlockCanFillInBoardWithIndex(GameObject block, Vector2 topLeftIndex) {
 		if (block == null) {
 			return false;
 		}
-		Block blockScript = (Block)block.GetComponent<Block> ();
+		Block blockScript = block.GetComponent<Block> ();
 		return CheckBlockCanFillInBoardWithIndex (blockScript.matrix, topLeftIndex);
 	}
 
@@ -371,8 +370,8 @@ public class Board : MonoBehaviour {
 
 	public void PlaceSelectedBlockInPosition(GameObject block) {
 		ClearHighlightedTiles ();
-		Block blockScript = (Block)block.GetComponent<Block> ();
-		Vector2 topLeftIndex = (Vector2)blockScript.topLeftIndex;
+		Block blockScript = block.GetComponent<Block> ();
+		Vector2 topLeftIndex = blockScript.topLeftIndex;
 		for (int x = 0; x < blockScript.matrix.GetLength (0); x++) {
 			for (int y = 0; y < blockScript.matrix.GetLength (1); y++) {
 				GameObject tileExist = blockScript.matrix [x, y];
@@ -394,7 +393,7 @@ public class Board : MonoBehaviour {
 		int point = 0;
 		clearedPoints = 0;
 
-		Block blockScript = (Block)block.GetComponent<Block> ();
+		Block blockScript = block.GetComponent<Block> ();
 		point += blockScript.getPointScrored ();
 
 		clearedPoints = CheckFillRowsAndColumns (block);
@@ -409,7 +408,7 @@ public class Board : MonoBehaviour {
 				bombGenerateCount = 0;
 				GameObject tile = RandomOneFilledTile ();
 				if (tile != null) {
-					Tile tileScript = (Tile)tile.GetComponent<Tile> ();
+					Tile tileScript = tile.GetComponent<Tile> ();
 					tileScript.SetHaveBomb ();
 				}
 			}
@@ -451,7 +450,6 @@ public class Board : MonoBehaviour {
 	/// </summary>
 	public GameObject CheckGameOver() {
 		ArrayList listBlocks = GameController.instance.blockList.GetComponent<BlockList> ().listBlocks;
-		GameObject gameOverBlock = null;
 		foreach (GameObject block in listBlocks) {
 			if (block) {
 				for (int i = 0; i < matrixFill.GetLength (0); i++) {
@@ -473,7 +471,7 @@ public class Board : MonoBehaviour {
 				}
 			}
 		}
-		return gameOverBlock;
+		return null;
 	}
 		
 	public int CheckFillRowsAndColumns(GameObject block) {
@@ -489,9 +487,9 @@ public class Board : MonoBehaviour {
 		int[] rows = CheckBlockFillAnyRows (block);
 		int[] cols = CheckBlockFillAnyColumns (block);
 
-		Block blockScript = (Block)block.GetComponent<Block> ();
+		Block blockScript = block.GetComponent<Block> ();
 
-		Vector2 topLefIndex = (Vector2)blockScript.topLeftIndex;
+		Vector2 topLefIndex = blockScript.topLeftIndex;
 
 		bool haveBomb = false;
 
@@ -737,9 +735,9 @@ public class Board : MonoBehaviour {
 		List<int> rowsFilled = new List <int>();
 		List<int> rowsInBlock = new List <int>();
 
-		Block blockScript = (Block)block.GetComponent<Block> ();
+		Block blockScript = block.GetComponent<Block> ();
 
-		Vector2 topLeftIndex = (Vector2)blockScript.topLeftIndex;
+		Vector2 topLeftIndex = blockScript.topLeftIndex;
 
 		for (int i = 0; i < blockScript.matrix.GetLength (0); i++) {
 			bool fillAny = true;
@@ -771,9 +769,9 @@ public class Board : MonoBehaviour {
 		List<int> colsFilled = new List <int>();
 		List<int> colsInBlock = new List <int>();
 
-		Block blockScript = (Block)block.GetComponent<Block> ();
+		Block blockScript = block.GetComponent<Block> ();
 
-		Vector2 topLeftIndex = (Vector2)blockScript.topLeftIndex;
+		Vector2 topLeftIndex = blockScript.topLeftIndex;
 
 		for (int j = 0; j < blockScript.matrix.GetLength (1); j++) {
 			bool fillAny = true;
@@ -803,9 +801,9 @@ public class Board : MonoBehaviour {
 	public int[] CheckBlockFillAnyRows(GameObject block) {
 		List<int> rowsFilled = new List <int>();
 
-		Block blockScript = (Block)block.GetComponent<Block> ();
+		Block blockScript = block.GetComponent<Block> ();
 
-		Vector2 topLeftIndex = (Vector2)blockScript.topLeftIndex;
+		Vector2 topLeftIndex = blockScript.topLeftIndex;
 
 		for (int i = 0; i < blockScript.matrix.GetLength (0); i++) {
 			bool fillAny = true;
@@ -830,17 +828,16 @@ public class Board : MonoBehaviour {
 	public int[] CheckBlockFillAnyColumns(GameObject block) {
 		List<int> colsFilled = new List <int>();
 
-		Block blockScript = (Block)block.GetComponent<Block> ();
+		Block blockScript = block.GetComponent<Block> ();
 
-		Vector2 topLeftIndex = (Vector2)blockScript.topLeftIndex;
+		Vector2 topLeftIndex = blockScript.topLeftIndex;
 
 		for (int j = 0; j < blockScript.matrix.GetLength (1); j++) {
 			bool fillAny = true;
 			int colY = (int)topLeftIndex.y + j;
 
 			for (int i = 0; i < matrixFill.GetLength (0); i++) {
-				int colIndexBlock = i;
-				if (CheckTileIsEmpty (colIndexBlock, colY)) 
+				if (CheckTileIsEmpty (i, colY)) 
 				{
 					fillAny = false;
 					break;
@@ -983,8 +980,8 @@ public class Board : MonoBehaviour {
 	}
 
 	public void HighlightForSelectedBlock(GameObject block) {
-		Block blockScript = (Block)block.GetComponent<Block> ();
-		Vector2 topLeftIndex = (Vector2)blockScript.topLeftIndex;
+		Block blockScript = block.GetComponent<Block> ();
+		Vector2 topLeftIndex = blockScript.topLeftIndex;
 		Color highlightColor = Color.white;
 		bool lighter = false;
 		for (int x = 0; x < blockScript.matrix.GetLength (0); x++) {
@@ -995,8 +992,8 @@ public class Board : MonoBehaviour {
 					int tileY = (int)topLeftIndex.y + y;
 					if (tileX >= 0 && tileX < matrix.GetLength (0) && tileY >= 0 && tileY < matrix.GetLength (1)) {
 						GameObject tmp = matrix [tileX, tileY];
-						SpriteRenderer tmpRend = (SpriteRenderer)tmp.GetComponent<SpriteRenderer> ();
-						SpriteRenderer blockTileRenderer = (SpriteRenderer)blockScript.matrix [x, y].GetComponent<SpriteRenderer> ();
+						SpriteRenderer tmpRend = tmp.GetComponent<SpriteRenderer> ();
+						SpriteRenderer blockTileRenderer = blockScript.matrix [x, y].GetComponent<SpriteRenderer> ();
 						if (!lighter) {
 							highlightColor = Utilities.getLighterColor (blockTileRenderer.color);
 							lighter = true;
@@ -1013,8 +1010,7 @@ public class Board : MonoBehaviour {
 
 	public void ClearHighlightedTiles() {
 		foreach (GameObject go in highlightedTiles) {
-			GameObject tmp = (GameObject)go;
-			ThemeModeController.GetTileBgrObject (tmp);
+			ThemeModeController.GetTileBgrObject (go);
 			
 		}
 		highlightedTiles.Clear ();
