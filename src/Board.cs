@@ -489,7 +489,7 @@ public class Board : MonoBehaviour {
 
 		Block blockScript = block.GetComponent<Block> ();
 
-		Vector2 topLefIndex = blockScript.topLeftIndex;
+		Vector2 topLeftIndex = blockScript.topLeftIndex;
 
 		bool haveBomb = false;
 
@@ -527,7 +527,7 @@ public class Board : MonoBehaviour {
 		// Tiles nearest the placed block therefore vanish first. For example, with topLeft.y = 3,
 		// cell j = 7 gets order 4 and a delay order of 5.
 		foreach (int rowX in rows) {
-			int blockTopIndexY = (int)topLefIndex.y;
+			int blockTopIndexY = (int)topLeftIndex.y;
 
 			for (int j = 0; j < matrixFill.GetLength(1); j++) {
 				GameObject tile = matrixFill [rowX, j];
@@ -563,7 +563,7 @@ public class Board : MonoBehaviour {
 		}
 
 		foreach (int colY in cols) {
-			int blockTopIndexX = (int)topLefIndex.x;
+			int blockTopIndexX = (int)topLeftIndex.x;
 
 			for (int i = 0; i < matrixFill.GetLength(0); i++) {
 				GameObject tile = matrixFill [i, colY];
