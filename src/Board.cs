@@ -1107,9 +1107,9 @@ public class Board : MonoBehaviour {
 				if (listLineVerFlag [i] == null) {
 					GameObject newLine = Instantiate (lineVerPrefab) as GameObject;
 					if (ThemeModeController.IsDayMode ()) {
-						newLine.GetComponent<SpriteRenderer> ().color = new Color (0.78431373f, 0.78431373f, 0.78431373f, 0.39215687f);
+						newLine.GetComponent<SpriteRenderer> ().color = new Color (200 / 255f, 200 / 255f, 200 / 255f, 100 / 255f);
 					} else {
-						newLine.GetComponent<SpriteRenderer> ().color = new Color (1, 1, 1, 0.39215687f);
+						newLine.GetComponent<SpriteRenderer> ().color = new Color (1, 1, 1, 100 / 255f);
 					}
 					Vector3 scale = newLine.transform.localScale;
 					newLine.transform.localScale = new Vector3 (tileScale, scale.y, scale.z);
@@ -1137,9 +1137,9 @@ public class Board : MonoBehaviour {
 				if (listLineHozFlag [i] == null) {
 					GameObject newLine = Instantiate (lineHozPrefab) as GameObject;
 					if (ThemeModeController.IsDayMode ()) {
-						newLine.GetComponent<SpriteRenderer> ().color = new Color (0.78431373f, 0.78431373f, 0.78431373f, 1);
+						newLine.GetComponent<SpriteRenderer> ().color = new Color (200 / 255f, 200 / 255f, 200 / 255f, 1);
 					} else {
-						newLine.GetComponent<SpriteRenderer> ().color = new Color (1, 1, 1, 0.39215687f);
+						newLine.GetComponent<SpriteRenderer> ().color = new Color (1, 1, 1, 100 / 255f);
 					}
 					Vector3 scale = newLine.transform.localScale;
 					newLine.transform.localScale = new Vector3 (scale.x, tileScale, scale.z);
